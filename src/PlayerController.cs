@@ -23,6 +23,9 @@ public class PlayerController : MonoBehaviour {
 
     public bool shouldDestroy;
 
+    // A press of the up arrow, kept from Update until the next physics step.
+    private bool jumpPressed;
+
     Rigidbody2D rb2d;
 
     // Use this for initialization
@@ -36,9 +39,10 @@ public class PlayerController : MonoBehaviour {
     void FixedUpdate()
     {
  
-        // GetKeyDown is read in FixedUpdate, so a press can be missed when no physics step runs on
-        // that frame.
-        bool jump = Input.GetKeyDown(KeyCode.UpArrow);
+        // GetKeyDown is read in Update, which runs every frame, so no press is missed when no
+        // physics step runs on that frame.
+        bool jump = jumpPressed;
+        jumpPressed = false;
         float moveX = Input.GetAxis("Horizontal");
 
         // Jump if the up arrow is pressed while grounded
@@ -73,6 +77,7 @@ public class PlayerController : MonoBehaviour {
 
     void Update()
     {
+        jumpPressed |= Input.GetKeyDown(KeyCode.UpArrow);
         float time = Time.time;
         if (!shouldDestroy) {
             // The cast applies before the division, so the score rises by one every 5 seconds of
@@ -83,8 +88,8 @@ public class PlayerController : MonoBehaviour {
         else
         {
             // Once shouldDestroy is set the score freezes and the fade runs again every frame.
-            screenFader.CrossFadeAlpha(255, 0.1f, true);
-            gameOver.GetComponent<CanvasRenderer>().SetColor(new Color(100, 149, 237, 255));
+            screenFader.CrossFadeAlpha(1f, 0.1f, true);
+            gameOver.GetComponent<CanvasRenderer>().SetColor(new Color(100 / 255f, 149 / 255f, 237 / 255f, 1f));
         }
     }
 }

@@ -9,6 +9,10 @@ public class SendFeet : MonoBehaviour {
     {
         GetComponentInParent<PlayerController>().feetCol = true;
     }
+    void OnTriggerStay2D(Collider2D other)
+    {
+        GetComponentInParent<PlayerController>().feetCol = true;
+    }
     void OnTriggerExit2D(Collider2D other)
     {
         GetComponentInParent<PlayerController>().feetCol = false;

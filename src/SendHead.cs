@@ -10,6 +10,10 @@ public class SendHead : MonoBehaviour {
     {
         GetComponentInParent<PlayerController>().headCol = true;
     }
+    void OnTriggerStay2D(Collider2D other)
+    {
+        GetComponentInParent<PlayerController>().headCol = true;
+    }
     void OnTriggerExit2D(Collider2D other)
     {
         GetComponentInParent<PlayerController>().headCol = false;

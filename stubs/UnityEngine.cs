@@ -152,7 +152,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime => Engine.step;
+        public static float deltaTime { get; internal set; } = Engine.step;
     }
 
     public static class Random
@@ -185,19 +185,21 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) => folders.TryGetValue(path, out var folder) ? folder.OfType<T>().ToArray() : new T[0];
     }
 
-    /// <summary>The scene and its frame loop: one fixed step a frame, in Unity's order.</summary>
+    /// <summary>The scene and its frame loop, in Unity's order.</summary>
     public static class Engine
     {
         public const float step = 0.02f;
         public static readonly List<GameObject> objects = new();
         internal static readonly List<GameObject> destroyed = new();
         static List<(BoxCollider2D, BoxCollider2D)> touching = new();
+        static float unstepped;
 
         public static void Reset()
         {
             objects.Clear();
             destroyed.Clear();
             touching.Clear();
+            unstepped = 0f;
             Resources.folders.Clear();
             Input.keysDown.Clear();
             Input.horizontal = 0f;
@@ -206,7 +208,8 @@ namespace UnityEngine
 
         public static List<T> All<T>() => objects.SelectMany(o => o.components.OfType<T>()).ToList();
 
-        public static void Frame()
+        /// <summary>One frame of this length; a physics step runs for each whole step of time gone by.</summary>
+        public static void Frame(float seconds = step)
         {
             var scripts = All<MonoBehaviour>();
             foreach (var s in scripts.Where(s => !s.started))
@@ -214,12 +217,17 @@ namespace UnityEngine
                 s.started = true;
                 s.Send("Start");
             }
-            scripts.ForEach(s => s.Send("FixedUpdate"));
-            Physics();
+            Time.deltaTime = step;
+            for (unstepped += seconds; unstepped > step - 0.001f; unstepped -= step)
+            {
+                scripts.ForEach(s => s.Send("FixedUpdate"));
+                Physics();
+            }
+            Time.deltaTime = seconds;
             scripts.ForEach(s => s.Send("Update"));
             objects.RemoveAll(destroyed.Contains);
             destroyed.Clear();
-            Time.time += step;
+            Time.time += seconds;
         }
 
         /// <summary>How deep two boxes overlap on each axis; they overlap when both are above zero.</summary>

@@ -41,7 +41,16 @@ public class GameTests
         Assert.True(player.transform.position.y > 2.5f);
         float rising = Body.velocity.y;
         Play.Command("jump");
+        Play.Command("wait 1");
         Assert.True(Body.velocity.y < rising);
+
+        // A press on a frame with no physics step still jumps on the next step.
+        Play.Command("wait 100");
+        Input.keysDown.Add(KeyCode.UpArrow);
+        Engine.Frame(0.01f);
+        Input.keysDown.Clear();
+        Play.Command("wait 1");
+        Assert.True(Body.velocity.y > 0f);
     }
 
     [Fact]
@@ -112,10 +121,13 @@ public class GameTests
         Assert.True(Controller.headCol);
         Assert.False(Controller.shouldDestroy);
 
+        // The feet touch the floor and a block, and still count once the block has gone.
         Play.Build();
+        Drop<NewFall>(0f, -0.1f);
+        Play.Command("wait 60");
         Drop<NewFall>(0f, 1.5f);
         Assert.Contains("Score: 0 Game Over", Play.Command("wait 20"));
-        Assert.Equal(255f, Find<Image>().alpha);
+        Assert.Equal(1f, Find<Image>().alpha);
         Assert.Contains("Score: 0 Game Over", Play.Command("wait 300"));
     }
 
