@@ -95,7 +95,7 @@ public class SpawningSource : MonoBehaviour {
 
         // The index ranges from 0 to 2, so at least three prefabs must load from
         // Resources/Prefabs.
-        GameObject instance = Instantiate(myObjects[rand]) as GameObject;
+        GameObject instance = Instantiate(myObjects[rand]);
 
 		instance.transform.position = dropSpot;
 	}
