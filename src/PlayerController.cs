@@ -78,11 +78,10 @@ public class PlayerController : MonoBehaviour {
     void Update()
     {
         jumpPressed |= Input.GetKeyDown(KeyCode.UpArrow);
-        float time = Time.time;
         if (!shouldDestroy) {
             // The cast applies before the division, so the score rises by one every 5 seconds of
             // game time, e.g. 12.7s gives 2.
-            points = (int)time / 5;
+            points = (int)Time.time / 5;
             scoreText.text = "Score: " + points.ToString();
         }
         else
