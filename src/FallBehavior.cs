@@ -33,12 +33,8 @@ public class FallBehavior : MonoBehaviour {
 	void FixedUpdate () {
 		
 		//Fall
-		Vector2 target;
-		
-		target = new Vector2 (0, -1f);
-		
 		// The force is added every step, so the fall speeds up until contact zeroes the velocity.
-		rb2d.AddForce(target*speed);
+		rb2d.AddForce(Vector2.down * speed);
 		
 		
 		

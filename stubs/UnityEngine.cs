@@ -128,6 +128,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new(0f, 0f);
         public static Vector2 up => new(0f, 1f);
+        public static Vector2 down => new(0f, -1f);
         public static Vector2 operator *(Vector2 v, float f) => new(v.x * f, v.y * f);
         public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
